@@ -1,0 +1,6 @@
+/// <summary>
+/// Base type for what lies between two neighbouring maze cells.
+/// </summary>
+public abstract class MazeCellEdge
+{
+}
