@@ -1,0 +1,10 @@
+namespace AllaTiaDataHelper
+{
+    /// <summary>
+    /// Kinds of quiz item.
+    /// </summary>
+    public enum ItemTypeEnum
+    {
+        QUOTE = 1
+    }
+}

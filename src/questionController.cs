@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class questionController : Singleton<questionController> {
+	public Animator windowAnimator;
+}
