@@ -159,6 +159,8 @@ public class gameController : Singleton<gameController>
         if (mazeCreateDelay > 0)
         {
             mazeCreateDelay -= Time.deltaTime;
+            // The session starts once the maze has been laid out: its clock runs and the top panel's buttons work.
+            if (mazeCreateDelay <= 0) { gameStarted = true; toggleTopPanel(true); }
             // This factor grows over the delay, so the camera moves faster the longer it has been
             // easing toward the overview.
             smoothTopPosition += 0.025f * Time.deltaTime;

@@ -39,6 +39,7 @@ namespace UnityEngine
 			return World.Live().SelectMany(g => g.components).FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
 		}
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+		public static T[] FindObjectsOfType<T>() where T : Object { return World.Live().SelectMany(g => g.components).OfType<T>().Where(c => !c.destroyed).ToArray(); }
 	}
 
 	public sealed class GameObject : Object

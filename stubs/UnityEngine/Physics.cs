@@ -69,11 +69,19 @@ namespace UnityEngine
 
 		static List<Collider> Colliders() { return World.Live().SelectMany(g => g.components).OfType<Collider>().Where(c => c.enabled).ToList(); }
 
+		static Dictionary<Collider, Vector3[]> bounds = new Dictionary<Collider, Vector3[]>();
+
+		static Vector3[] Box(Collider c, bool again = false)
+		{
+			Vector3[] b;
+			if (again || !bounds.TryGetValue(c, out b)) { b = new Vector3[2]; c.Bounds(out b[0], out b[1]); bounds[c] = b; }
+			return b;
+		}
+
 		static bool Overlap(Collider a, Collider b, float margin)
 		{
-			Vector3 amin, amax, bmin, bmax;
-			a.Bounds(out amin, out amax); b.Bounds(out bmin, out bmax);
-			return amin.x < bmax.x + margin && bmin.x < amax.x + margin && amin.y < bmax.y + margin && bmin.y < amax.y + margin && amin.z < bmax.z + margin && bmin.z < amax.z + margin;
+			Vector3[] p = Box(a), q = Box(b);
+			return p[0].x < q[1].x + margin && q[0].x < p[1].x + margin && p[0].y < q[1].y + margin && q[0].y < p[1].y + margin && p[0].z < q[1].z + margin && q[0].z < p[1].z + margin;
 		}
 
 		static bool Moving(Collider c) { Rigidbody rb = c.GetComponent<Rigidbody>(); return rb != null && !rb.isKinematic; }
@@ -81,6 +89,7 @@ namespace UnityEngine
 		internal static void Step(float dt)
 		{
 			List<Collider> colliders = Colliders();
+			bounds.Clear();
 			List<Collider> solid = colliders.Where(c => !c.isTrigger && !Moving(c)).ToList();
 			foreach (Rigidbody rb in World.Live().SelectMany(g => g.components).OfType<Rigidbody>().Where(r => !r.isKinematic).ToList())
 			{
@@ -95,25 +104,26 @@ namespace UnityEngine
 					float delta = Get(rb.velocity, axis) * dt;
 					if (delta == 0) continue;
 					rb.transform.position += Axis(axis, delta);
+					foreach (Collider c in own) Box(c, true);
 					foreach (Collider mine in own)
 						foreach (Collider other in solid)
 						{
 							if (!Overlap(mine, other, 0)) continue;
-							Vector3 amin, amax, bmin, bmax;
-							mine.Bounds(out amin, out amax); other.Bounds(out bmin, out bmax);
-							rb.transform.position += Axis(axis, delta > 0 ? Get(bmin, axis) - Get(amax, axis) : Get(bmax, axis) - Get(amin, axis));
+							Vector3[] a = Box(mine), b = Box(other);
+							rb.transform.position += Axis(axis, delta > 0 ? Get(b[0], axis) - Get(a[1], axis) : Get(b[1], axis) - Get(a[0], axis));
 							rb.velocity -= Axis(axis, Get(rb.velocity, axis));
+							foreach (Collider c in own) Box(c, true);
 						}
 				}
 			}
 			// Contacts: pairs of enabled, solid colliders of which at least one has a body.
 			var now = new HashSet<Tuple<Collider, Collider>>();
 			List<Collider> solidAll = colliders.Where(c => !c.isTrigger).ToList();
-			foreach (Collider a in solidAll.Where(c => c.GetComponent<Rigidbody>() != null))
+			var withBody = new HashSet<Collider>(solidAll.Where(c => c.GetComponent<Rigidbody>() != null));
+			foreach (Collider a in withBody)
 				foreach (Collider b in solidAll)
 				{
-					if (a == b || b.gameObject == a.gameObject || (b.GetComponent<Rigidbody>() != null && b.GetHashCode() < a.GetHashCode())) continue;
-					if (!Overlap(a, b, 0.01f)) continue;
+					if (b.gameObject == a.gameObject || (withBody.Contains(b) && b.GetHashCode() < a.GetHashCode()) || !Overlap(a, b, 0.01f)) continue;
 					var pair = Tuple.Create(a, b);
 					now.Add(pair);
 					if (touching.Contains(pair)) continue;
@@ -133,8 +143,8 @@ namespace UnityEngine
 			var hits = new List<RaycastHit>();
 			foreach (Collider c in Colliders())
 			{
-				Vector3 min, max;
-				c.Bounds(out min, out max);
+				// Colliders are where the last physics step found them, or where they were made since.
+				Vector3 min = Box(c)[0], max = Box(c)[1];
 				float near = float.NegativeInfinity, far = float.PositiveInfinity;
 				bool miss = false;
 				for (int axis = 0; axis < 3 && !miss; axis++)
