@@ -83,7 +83,8 @@ public static class Commands
 	{
 		foreach (Component c in Find(objectName).GetComponents<Component>())
 		{
-			MethodInfo m = c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public);
+			MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+				.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (argument == null ? 0 : 1));
 			if (m == null) continue;
 			ParameterInfo[] p = m.GetParameters();
 			m.Invoke(c, p.Length == 0 ? null : new[] { Convert(argument, p[0].ParameterType) });

@@ -22,7 +22,12 @@ public abstract class World : IDisposable
 		UnityEngine.Random.InitState(7);
 	}
 
-	public void Dispose() { if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true); }
+	// A script that threw fails the test.
+	public void Dispose()
+	{
+		if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
+		Assert.Empty(Host.errors);
+	}
 
 	protected static T Find<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
 
@@ -38,17 +43,30 @@ public abstract class World : IDisposable
 		Host.Load("loading");
 		Find<menuController>("Loader").versionNumber = (version)edition;
 		Host.Frames(62);
-		Assert.Equal("mainmenu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		Assert.Equal("mainmenu", Scene());
 		Host.Frame(0.025f);
 	}
 
-	// A level of the game from the menu, the team already chosen.
-	protected static void Level(int edition = 0, string team = "B")
+	// A level of the game from the menu, the team already chosen; then runs before the level loads.
+	protected static void Level(int edition = 0, string team = "B", Action then = null)
 	{
 		MainMenu(edition);
 		PlayerPrefs.SetString("Team", team);
 		Call("Canvas", "StartGame");
+		if (then != null) then();
 		Host.Frames(3);
-		Assert.Equal("game", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		Assert.Equal("game", Scene());
+	}
+
+	protected static string Scene() { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; }
+
+	// Seeds Random so that its next three values are as wanted.
+	protected static void Seed(Func<float, float, float, bool> wanted)
+	{
+		for (int s = 1; ; s++)
+		{
+			UnityEngine.Random.InitState(s);
+			if (wanted(UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value)) { UnityEngine.Random.InitState(s); return; }
+		}
 	}
 }
