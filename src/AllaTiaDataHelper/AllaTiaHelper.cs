@@ -60,19 +60,16 @@ namespace AllaTiaDataHelper
         private static string _DHAFileName = string.Empty;
 
         /// <summary>
-        /// A response is accepted only once per question: after a non-zero value is stored, later
-        /// sets are ignored, so the first answer decides IsCorrect and only one answer record is
-        /// pushed.
+        /// A response is accepted only once per question: after a value is stored, later sets are
+        /// ignored, so the first answer decides IsCorrect and only one answer record is pushed.
         /// </summary>
         public int? Response
         {
             get { return _DHQuestion.Response; }
             set
             {
-                if (!_DHQuestion.Response.HasValue || _DHQuestion.Response == 0)
+                if (!_DHQuestion.Response.HasValue)
                 {
-                    // Zero is also a valid option index, so answering option 0 leaves the question
-                    // open to a second response.
                     _DHQuestion.IsCorrect = (_DHQuestion.Answer == value);
                     _DHQuestion.Response = value;
                     PushAnswer();
