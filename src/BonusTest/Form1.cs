@@ -1,11 +1,12 @@
 using System;
+using System.Windows.Forms;
 
 namespace BonusTest
 {
     /// <summary>
     /// Runs eight levels of five bonus draws each to exercise the outcome odds.
     /// </summary>
-    public class Form1
+    public partial class Form1 : Form
     {
         private int _TotalPlayTime = 0;
         private int _RemainngPlayTime = 0;
@@ -14,12 +15,13 @@ namespace BonusTest
         private int _livesRemaing = 3;
         public Form1()
         {
-
+            InitializeComponent();
         }
         private void button1_Click(object sender, EventArgs e)
         {
             _livesRemaing = 3;
             _TotalPlayTime = 0;
+            listBox1.Items.Clear();
             for (int LoopLevel = 0; LoopLevel < 8; LoopLevel++)
             {
                 _levelBonusTime = 0;
@@ -27,6 +29,7 @@ namespace BonusTest
                 {
                     string _status = string.Empty;
                     _status = GetBonus();
+                    listBox1.Items.Add(_status);
                 }
             }
         }
