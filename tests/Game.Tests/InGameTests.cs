@@ -64,6 +64,24 @@ public class InGameTests : World
 	}
 
 	[Fact]
+	public void BallSpeedAndCameraDistanceAreSetFromTheLevelsSliders()
+	{
+		Level();
+		Host.Frame(0.025f);
+		Assert.Equal(1075f, Find<Slider>("SpeedSlider").value);
+		Assert.Equal(1075f, Find<PlayerController>("Ball").Speed);
+		Assert.Equal(1f, Find<Slider>("DistanceSlider").value);
+		Commands.Set("SpeedSlider", "value", "1500");
+		Call(Canvas, "SetBallSpeed", "false");
+		Assert.Equal(1500f, Find<PlayerController>("Ball").Speed);
+		Assert.Equal(1500f, PlayerPrefs.GetFloat("BallSpeed"));
+		Commands.Set("DistanceSlider", "value", "1.5");
+		Call(Canvas, "SetCameraDistance", "false");
+		Assert.Equal(new Vector3(0, 6, -3), Find<Transform>("posMove").localPosition);
+		Assert.Equal(1.5f, PlayerPrefs.GetFloat("Distance"));
+	}
+
+	[Fact]
 	public void BackClosesAnAlertAndNothingPausesWhileTheQuestionWindowShows()
 	{
 		Level();
