@@ -52,13 +52,11 @@ namespace UnityEngine
 	public class Collision
 	{
 		public GameObject gameObject;
-		public Collider collider;
 	}
 
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public float distance;
 		public Transform transform { get { return collider.transform; } }
 	}
 
@@ -127,8 +125,8 @@ namespace UnityEngine
 					var pair = Tuple.Create(a, b);
 					now.Add(pair);
 					if (touching.Contains(pair)) continue;
-					World.Send(a.gameObject, new Collision { gameObject = b.gameObject, collider = b });
-					World.Send(b.gameObject, new Collision { gameObject = a.gameObject, collider = a });
+					World.Send(a.gameObject, new Collision { gameObject = b.gameObject });
+					World.Send(b.gameObject, new Collision { gameObject = a.gameObject });
 				}
 			touching = now;
 		}
@@ -155,7 +153,7 @@ namespace UnityEngine
 					near = Math.Max(near, Math.Min(t1, t2));
 					far = Math.Min(far, Math.Max(t1, t2));
 				}
-				if (!miss && near <= far && near >= 0 && near <= maxDistance) hits.Add(new RaycastHit { collider = c, distance = near });
+				if (!miss && near <= far && near >= 0 && near <= maxDistance) hits.Add(new RaycastHit { collider = c });
 			}
 			return hits.ToArray();
 		}
