@@ -36,10 +36,10 @@ namespace UnityEngine
 
 		public static Object FindObjectOfType(Type type)
 		{
-			return World.Live().SelectMany(g => g.components).FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
+			return World.Components<Component>().FirstOrDefault(type.IsInstanceOfType);
 		}
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static T[] FindObjectsOfType<T>() where T : Object { return World.Live().SelectMany(g => g.components).OfType<T>().Where(c => !c.destroyed).ToArray(); }
+		public static T[] FindObjectsOfType<T>() where T : Object { return World.Components<T>().ToArray(); }
 	}
 
 	public sealed class GameObject : Object

@@ -65,7 +65,7 @@ namespace UnityEngine
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		static HashSet<Tuple<Collider, Collider>> touching = new HashSet<Tuple<Collider, Collider>>();
 
-		static List<Collider> Colliders() { return World.Live().SelectMany(g => g.components).OfType<Collider>().Where(c => c.enabled).ToList(); }
+		static List<Collider> Colliders() { return World.Components<Collider>().Where(c => c.enabled).ToList(); }
 
 		static Dictionary<Collider, Vector3[]> bounds = new Dictionary<Collider, Vector3[]>();
 
@@ -89,7 +89,7 @@ namespace UnityEngine
 			List<Collider> colliders = Colliders();
 			bounds.Clear();
 			List<Collider> solid = colliders.Where(c => !c.isTrigger && !Moving(c)).ToList();
-			foreach (Rigidbody rb in World.Live().SelectMany(g => g.components).OfType<Rigidbody>().Where(r => !r.isKinematic).ToList())
+			foreach (Rigidbody rb in World.Components<Rigidbody>().Where(r => !r.isKinematic).ToList())
 			{
 				if (rb.useGravity) rb.velocity += gravity * dt;
 				rb.velocity += rb.force / rb.mass * dt;
