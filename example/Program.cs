@@ -56,6 +56,7 @@ public static class Commands
 			case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), a[1])); return null;
 			case "axis": Input.SetAxis(a[1], float.Parse(a[2], Inv)); return null;
 			case "tilt": Input.acceleration = new Vector3(float.Parse(a[1], Inv), float.Parse(a[2], Inv), float.Parse(a[3], Inv)); return null;
+			case "pause": Host.Pause(bool.Parse(a[1])); return null;
 			case "device": SystemInfo.deviceType = a[1] == "handheld" ? DeviceType.Handheld : DeviceType.Desktop; return null;
 			case "call": Call(a[1], a[2], a.Count > 3 ? a[3] : null); return null;
 			case "set": Set(a[1], a[2], a[3]); return null;
