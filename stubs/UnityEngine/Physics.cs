@@ -142,7 +142,8 @@ namespace UnityEngine
 			foreach (Collider c in Colliders())
 			{
 				// Colliders are where the last physics step found them, or where they were made since.
-				Vector3 min = Box(c)[0], max = Box(c)[1];
+				Vector3[] box = Box(c);
+				Vector3 min = box[0], max = box[1];
 				float near = float.NegativeInfinity, far = float.PositiveInfinity;
 				bool miss = false;
 				for (int axis = 0; axis < 3 && !miss; axis++)
