@@ -250,8 +250,7 @@ public class InGameTests : World
 
 	static GameObject Alone(string name)
 	{
-		Host.RegisterScene("empty", () => { });
-		Host.Load("empty");
+		EmptyScene();
 		return new GameObject(name);
 	}
 

@@ -109,8 +109,7 @@ public class LevelTests : World
 	// A ball on its own, under a camera looking along z.
 	static PlayerController Ball()
 	{
-		Host.RegisterScene("empty", () => { });
-		Host.Load("empty");
+		EmptyScene();
 		new GameObject("camera", typeof(Camera)).tag = "MainCamera";
 		GameObject ball = new GameObject("ball");
 		ball.AddComponent<Rigidbody>().useGravity = false;

@@ -118,9 +118,9 @@ public class QuestionTests : World
 					while (true)
 					{
 						HttpListenerContext c = listener.GetContext();
-						string body;
-						lock (asked) asked.Add(c.Request.Url.AbsolutePath.TrimStart('/'));
-						c.Response.StatusCode = files.TryGetValue(c.Request.Url.AbsolutePath.TrimStart('/'), out body) ? 200 : 404;
+						string body, path = c.Request.Url.AbsolutePath.TrimStart('/');
+						lock (asked) asked.Add(path);
+						c.Response.StatusCode = files.TryGetValue(path, out body) ? 200 : 404;
 						byte[] bytes = System.Text.Encoding.UTF8.GetBytes(body ?? "");
 						c.Response.OutputStream.Write(bytes, 0, bytes.Length);
 						c.Response.Close();

@@ -7,7 +7,7 @@ using Xunit;
 /// </summary>
 public class StandaloneTests : World
 {
-	public StandaloneTests() { Host.RegisterScene("empty", () => { }); Host.Load("empty"); }
+	public StandaloneTests() { EmptyScene(); }
 
 	[Fact]
 	public void MazeConstructorLaysTurnsAndRemovesBlocks()

@@ -58,6 +58,13 @@ public abstract class World : IDisposable
 		Assert.Equal("game", Scene());
 	}
 
+	// A scene with nothing in it, for a script tried on an object of its own.
+	protected static void EmptyScene()
+	{
+		Host.RegisterScene("empty", () => { });
+		Host.Load("empty");
+	}
+
 	protected static string Scene() { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; }
 
 	// Seeds Random so that its next three values are as wanted.
