@@ -310,7 +310,7 @@ public class Grid : MonoBehaviour {
 		{
 			AddToCompletedSet(setCell0);
 			FindNext();
-			if (Set.Count == 0) return;
+			return;
 		}
 
 		Transform adjCell0 = Set[0];

@@ -218,7 +218,7 @@ public class gameController : Singleton<gameController>
                 {
                     sessionTime -= Time.deltaTime;
                 }
-				else if(sessionTime < 0)
+				else if(sessionTime <= 0)
 				{
 					sessionTime = 0f;
 					gameFinished = true;
@@ -433,12 +433,15 @@ public class gameController : Singleton<gameController>
             showPlayTime();
         }
 
+        // HighScore still holds the score this level started from, so only this level's points
+        // go to TotalPoints.
+        int _levelPoints = (int)currentPoints - PlayerPrefs.GetInt("HighScore");
         // The running score is saved to HighScore, so the next level continues from it.
         PlayerPrefs.SetInt("HighScore", (int)currentPoints);
 
         ShowGameMenu(_win);
 
-        PlayerPrefs.SetInt("TotalPoints", PlayerPrefs.GetInt("TotalPoints") + (int)currentPoints);
+        PlayerPrefs.SetInt("TotalPoints", PlayerPrefs.GetInt("TotalPoints") + _levelPoints);
         PlayerPrefs.SetInt("Bonuses", PlayerPrefs.GetInt("Bonuses") + PlayerPrefs.GetInt("BonusesCollected"));
 
         // A timeout refills the session time for the next session; otherwise the remaining time is

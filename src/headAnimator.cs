@@ -179,7 +179,7 @@ public class headAnimator : MonoBehaviour
                         }
                         else if (_team == "C")
                         {
-                            _sound.PlaySound("hillarysad", _sound.transform.position);
+                            _sound.PlaySound("donaldsad", _sound.transform.position);
                         }
                         else
                         {

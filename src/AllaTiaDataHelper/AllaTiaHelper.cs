@@ -138,7 +138,7 @@ namespace AllaTiaDataHelper
                 }
                 else
                 {
-                    AllaTiaQuestions = (List<AllaTiaData>)ReadXMLFile(AllaTiaQuestions, DHPathName);
+                    AllaTiaQuestions = (List<AllaTiaData>)ReadXMLFile(AllaTiaQuestions, DHPathName) ?? new List<AllaTiaData>();
                 }
 
                 PopulatePersonsToQuestion();
@@ -232,13 +232,13 @@ namespace AllaTiaDataHelper
             else
             {
                 question.Question = "[QUOTATION]\r\n" + question.Question.Trim();
-                // All four slots get distinct wrong names first, then one slot is overwritten with
-                // the real person, so the wrong names stay unique.
+                // The three other slots get distinct wrong names, then the chosen slot gets the real
+                // person, so the wrong names stay unique.
+                int _ranOptNumber = _random.Next(4);
                 for (int i = 0; i < question.Option.Length; i++)
                 {
-                    question.Option[i] = GetRandomOptionPerson(_peoplePicks, question);
+                    if (i != _ranOptNumber) question.Option[i] = GetRandomOptionPerson(_peoplePicks, question);
                 }
-                int _ranOptNumber = _random.Next(4);
                 question.Option[_ranOptNumber] = question.Person.ToString();
                 question.Answer = _ranOptNumber;
             }
@@ -302,9 +302,10 @@ namespace AllaTiaDataHelper
         private void LoadRandomQuestion(int? questionType = null)
         {
 
-            // With an empty pool the current question becomes null and every question property
-            // then throws.
-            if (AllaTiaQuestions == null || AllaTiaQuestions.Count == 0)
+            // Only questions of the asked type are drawn. With an empty pool, or none of that type,
+            // the current question becomes null and every question property then throws.
+            var _questions = AllaTiaQuestions == null ? null : AllaTiaQuestions.Where(q => questionType == null || q.ItemType == questionType).ToList();
+            if (_questions == null || _questions.Count == 0)
             {
                 _DHQuestion = null;
                 return;
@@ -313,8 +314,8 @@ namespace AllaTiaDataHelper
 
             try
             {
-                var index = _random.Next(AllaTiaQuestions.Count);
-                _DHQuestion = AllaTiaQuestions[index];
+                var index = _random.Next(_questions.Count);
+                _DHQuestion = _questions[index];
             }
             catch (Exception ex) { throw ex; }
         }

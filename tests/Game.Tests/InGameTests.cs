@@ -172,7 +172,7 @@ public class InGameTests : World
 		heads.headAnimate(true, "sad");
 		Assert.True(heads._DonaldRigged.GetBool("sad"));
 		Assert.False(heads._HillaryRigged.gameObject.activeSelf);
-		Assert.True(Logged("Play hillarysad volume 0.5"));
+		Assert.True(Logged("Play donaldsad volume 0.5"));
 		Assert.True(Logged("Play boo volume 0.5"));
 
 		Seed((side, place, voice) => side >= 0.5f);

@@ -25,19 +25,22 @@ public class LevelTests : World
 		var seen = new HashSet<Vector3> { Vector3.zero };
 		var todo = new Queue<Vector3>(seen);
 		Vector3[] steps = { Vector3.right, -Vector3.right, Vector3.forward, -Vector3.forward };
+		int open = 0;
 		while (todo.Count > 0)
 		{
 			Vector3 cell = todo.Dequeue();
 			foreach (Vector3 step in steps)
 			{
 				Vector3 next = cell + step;
-				if (next.x < 0 || next.z < 0 || next.x >= sx || next.z >= sz || seen.Contains(next)) continue;
+				if (next.x < 0 || next.z < 0 || next.x >= sx || next.z >= sz) continue;
 				if (Physics.RaycastAll(cell * 4 + Vector3.up, step, 4).Any(h => h.collider.gameObject.tag == "Wall")) continue;
-				seen.Add(next);
-				todo.Enqueue(next);
+				open++;
+				if (seen.Add(next)) todo.Enqueue(next);
 			}
 		}
 		Assert.Equal(sx * sz, seen.Count);
+		// Each passage is met from both its cells; a maze without loops has one fewer than its cells.
+		Assert.Equal(2 * (sx * sz - 1), open);
 
 		// Easy: fewer hazards; five questions; bonuses by size.
 		int delta = (sx + sz) / 2 - 15;
@@ -181,6 +184,14 @@ public class LevelTests : World
 		Assert.Equal(0, Time.timeScale);
 		Assert.Equal(300, PlayerPrefs.GetInt("SessionTime"));
 		Assert.Equal("Total Play Time: 0:01", Text("SessionTime"));
+
+		// A saved time of exactly zero runs out as soon as the session starts.
+		Call("CanvasUI(Clone)", "MainMenu");
+		Host.Frames(2);
+		Level(0, "B", () => PlayerPrefs.SetInt("SessionTime", 0));
+		Host.Frames(210);
+		Assert.True(Find<Animator>("EndMenu").GetBool("show"));
+		Assert.Equal(300, PlayerPrefs.GetInt("SessionTime"));
 	}
 
 	[Fact]
@@ -217,6 +228,17 @@ public class LevelTests : World
 		Assert.Equal("1000", Text("StatAdditionalPoints"));
 		Assert.Equal("Remaining Time: 2:05", Text("SessionTime"));
 		Assert.Equal("Remaining Time: 2:05", Text("SessionTimePause"));
+		Assert.Equal(1000, PlayerPrefs.GetInt("TotalPoints"));
+
+		// The next level adds only its own points to the total.
+		Call("CanvasUI(Clone)", "NextLevel", "ButtonNextLevel");
+		Host.Frames(3);
+		game = Find<gameController>("Main Camera");
+		game.addPoints(200);
+		game.ForceLevelComplete();
+		Host.Frames(90);
+		Assert.Equal(3200, PlayerPrefs.GetInt("HighScore"));
+		Assert.Equal(3200, PlayerPrefs.GetInt("TotalPoints"));
 	}
 
 	[Fact]

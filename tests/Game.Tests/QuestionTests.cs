@@ -31,9 +31,18 @@ public class QuestionTests : World
 	[Fact]
 	public void QuestionsAreDrawnAnsweredAndTheAnswersSaved()
 	{
+		// A pool holding as many items of another type as quotations: only quotations are drawn.
 		AllaTiaHelper helper = Pool();
-		helper.GetQuestion(ItemTypeEnum.QUOTE);
-		Assert.StartsWith("[QUOTATION]", helper.Question);
+		var items = (List<AllaTiaData>)helper.CreateObjectFromXml(File.ReadAllText(Bundled), new List<AllaTiaData>());
+		items.AddRange(items.Select(q => new AllaTiaData { ID = q.ID + 100, ItemType = 2, Person = q.Person, Question = "Another type" }).ToList());
+		string mixed = Path.Combine(dataPath, "mixed.xml");
+		File.WriteAllText(mixed, helper.CreateXmlString(items));
+		helper = Pool(mixed);
+		for (int i = 0; i < 20; i++)
+		{
+			helper.GetQuestion(ItemTypeEnum.QUOTE);
+			Assert.StartsWith("[QUOTATION]", helper.Question);
+		}
 		if (helper.Option[0] == "True")
 		{
 			Assert.Equal("False", helper.Option[1]);
