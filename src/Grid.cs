@@ -304,9 +304,9 @@ public class Grid : MonoBehaviour {
 		if (Set.Count == 0) return;
 
 		Transform setCell0 = Set[0];
-		Cell setCell0Cell0 = Set[0].GetComponent<Cell>();
+		Cell setCell0Cell = Set[0].GetComponent<Cell>();
 
-		if (setCell0Cell0.Adjacents.Count == 0)
+		if (setCell0Cell.Adjacents.Count == 0)
 		{
 			AddToCompletedSet(setCell0);
 			FindNext();
@@ -315,9 +315,9 @@ public class Grid : MonoBehaviour {
 
 		Transform adjCell0 = Set[0];
 		Cell adjCell0Cell = Set[0].GetComponent<Cell>();
-		for (int i = 0; i < setCell0Cell0.Adjacents.Count; i++)
+		for (int i = 0; i < setCell0Cell.Adjacents.Count; i++)
 		{
-			adjCell0 = (Transform)setCell0Cell0.Adjacents[0];
+			adjCell0 = (Transform)setCell0Cell.Adjacents[0];
 			adjCell0Cell = adjCell0.GetComponent<Cell>();
 		}
 

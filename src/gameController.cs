@@ -65,7 +65,7 @@ public class gameController : Singleton<gameController>
     public static float playTime;
     private float sessionTimeMax;
 
-    private Text[] _SessionTimePrefab = new Text[2];
+    private Text[] _SessionTimeText = new Text[2];
 
     private int levelsCompleted;
     public Sprite loseSprite;
@@ -88,8 +88,8 @@ public class gameController : Singleton<gameController>
         // PlayerPrefs; SetSessionTime refills them once the timer has run out.
         sessionTime = PlayerPrefs.GetInt("SessionTime");
         playTime = PlayerPrefs.GetInt("playTime");
-        _SessionTimePrefab[0] = GameObject.Find("SessionTime").GetComponent<Text>();
-        _SessionTimePrefab[1] = GameObject.Find("SessionTimePause").GetComponent<Text>();
+        _SessionTimeText[0] = GameObject.Find("SessionTime").GetComponent<Text>();
+        _SessionTimeText[1] = GameObject.Find("SessionTimePause").GetComponent<Text>();
 
         int _difficulty = PlayerPrefs.GetInt("Difficulty");
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
@@ -290,14 +290,14 @@ public class gameController : Singleton<gameController>
 
         if (_finished)
         {
-            _SessionTimePrefab[0].text = "Remaining Time: " + _time;
+            _SessionTimeText[0].text = "Remaining Time: " + _time;
         }
         else
         {
             showPlayTime();
         }
 
-        _SessionTimePrefab[1].text = "Remaining Time: " + _time;
+        _SessionTimeText[1].text = "Remaining Time: " + _time;
     }
 
     void showHeads(bool _win)
@@ -469,8 +469,8 @@ public class gameController : Singleton<gameController>
     {
         // Each answered question adds one to the YellowDucks total, whether the player won or
         // lost.
-        int pointsMultiplier = PlayerPrefs.GetInt("QuestionsAnswered");
-        PlayerPrefs.SetInt("YellowDucks", PlayerPrefs.GetInt("YellowDucks") + pointsMultiplier);
+        int questionsAnswered = PlayerPrefs.GetInt("QuestionsAnswered");
+        PlayerPrefs.SetInt("YellowDucks", PlayerPrefs.GetInt("YellowDucks") + questionsAnswered);
 
         // The intermediate stats screen is shown while the session goes on; the other branch ends
         // it with the final screen, heads and the highscore check.
@@ -545,7 +545,7 @@ public class gameController : Singleton<gameController>
 
         string _time = _minutes.ToString() + ":" + _seconds.ToString("00");
 
-        _SessionTimePrefab[0].text = "Total Play Time: " + _time;
+        _SessionTimeText[0].text = "Total Play Time: " + _time;
 
         PlayerPrefs.SetString("PlayTime", _time);
     }

@@ -606,9 +606,9 @@ public class menuController : Singleton<menuController> {
 	{
 		//Show Stats on Pause menu
 
-		int _index = 0;
-		// If the text does not parse, _index stays 0 and nothing is subtracted.
-		int.TryParse (GameObject.Find ("StatAdditionalPoints").GetComponent<Text> ().text, out _index);
+		int _additionalPoints = 0;
+		// If the text does not parse, _additionalPoints stays 0 and nothing is subtracted.
+		int.TryParse (GameObject.Find ("StatAdditionalPoints").GetComponent<Text> ().text, out _additionalPoints);
 
 		Text questionsAnswered = GameObject.Find ("StatQuestionsAnswered").GetComponent<Text> ();
 		int _duckAdjust = PlayerPrefs.GetInt ("QuestionsAnswered");
@@ -622,7 +622,7 @@ public class menuController : Singleton<menuController> {
 
 		if (finishStats) {
 			// Finished stats show the points without the additional points shown in that panel.
-			GameObject.Find ("StatTotalPoints").GetComponent<Text> ().text = (gameController.currentPoints - _index).ToString ();
+			GameObject.Find ("StatTotalPoints").GetComponent<Text> ().text = (gameController.currentPoints - _additionalPoints).ToString ();
 		} else {
 			GameObject.Find ("StatTotalPoints").GetComponent<Text> ().text = (gameController.currentPoints).ToString ();
 		}
