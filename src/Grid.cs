@@ -53,7 +53,7 @@ public class Grid : MonoBehaviour {
 		{
 			for (int z = 0; z < gridZ; ++z)
 			{
-				Transform newCell = (Transform)Instantiate(CellPrefab,
+				Transform newCell = Instantiate(CellPrefab,
 					new Vector3(x, 0, z) * Buffer, Quaternion.identity);
 				newCell.name = string.Format("({0},0,{1})", x, z);
 				newCell.parent = transform;
@@ -187,7 +187,7 @@ public class Grid : MonoBehaviour {
 						_Cells [i, j] = true;
 				
 				_quantity--;
-				var _tmp = (GameObject)Instantiate (_element, new Vector3 (tmpX, -0.1f, tmpZ) * Buffer, Quaternion.identity);
+				Instantiate (_element, new Vector3 (tmpX, -0.1f, tmpZ) * Buffer, Quaternion.identity);
 			}
 		}
 	}
@@ -317,7 +317,7 @@ public class Grid : MonoBehaviour {
 		Cell adjCell0Cell = Set[0].GetComponent<Cell>();
 		for (int i = 0; i < setCell0Cell.Adjacents.Count; i++)
 		{
-			adjCell0 = (Transform)setCell0Cell.Adjacents[0];
+			adjCell0 = setCell0Cell.Adjacents[0];
 			adjCell0Cell = adjCell0.GetComponent<Cell>();
 		}
 

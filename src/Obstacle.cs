@@ -65,7 +65,7 @@ public class Obstacle : MonoBehaviour {
 			// Nulling smokePrefab makes the explosion run once. Destroy takes effect at the end of
 			// the frame, so the sound still plays.
 			if (smokePrefab != null) {
-				GameObject tmp = Instantiate (smokePrefab, _Rb.transform.position, Quaternion.identity) as GameObject;
+				GameObject tmp = Instantiate (smokePrefab, _Rb.transform.position, Quaternion.identity);
 				smokePrefab = null;
 				Destroy (tmp, 4);
 				Destroy (this.gameObject);
@@ -87,7 +87,7 @@ public class Obstacle : MonoBehaviour {
 	}
 
 	private void ShowAlert(string _text) {
-		clone = Instantiate (textPrefab, Vector2.zero, Quaternion.identity) as GameObject;
+		clone = Instantiate (textPrefab, Vector2.zero, Quaternion.identity);
 		clone.transform.SetParent (_canvas);
 		clone.transform.SetAsFirstSibling ();
 		clone.transform.localPosition = new Vector2(0, alertDeltaPosition);

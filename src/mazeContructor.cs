@@ -20,7 +20,7 @@ public class mazeContructor : MonoBehaviour
                 // -32 to 28.
                 GameObject cube = Instantiate(block,
                             new Vector3(4 * (i - (length / 2)), 0, 4 * (j - (width / 2))),
-                            Quaternion.identity) as GameObject;
+                            Quaternion.identity);
 
                 // About 60% of blocks turn 90 degrees, 30% are removed and 10% stay as placed.
                 float a = Random.value;

@@ -763,7 +763,7 @@ public class menuController : Singleton<menuController> {
 		} else if (SceneManager.GetActiveScene ().name == "mainmenu") {
 			// Unscaled time keeps the slider easing toward the saved difficulty even while time
 			// scale is 0. The factor of 2 sets the easing speed.
-			_difficultySlider.value = Mathf.Lerp(_difficultySlider.value, (float)PlayerPrefs.GetInt("Difficulty"), Time.unscaledDeltaTime * 2);
+			_difficultySlider.value = Mathf.Lerp(_difficultySlider.value, PlayerPrefs.GetInt("Difficulty"), Time.unscaledDeltaTime * 2);
 		}
 
 		//Android back button is pressed or used has hit escape in game

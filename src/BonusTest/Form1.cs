@@ -27,9 +27,7 @@ namespace BonusTest
                 _levelBonusTime = 0;
                 for (int Loop = 0; Loop < 5; Loop++)
                 {
-                    string _status = string.Empty;
-                    _status = GetBonus();
-                    listBox1.Items.Add(_status);
+                    listBox1.Items.Add(GetBonus());
                 }
             }
         }
